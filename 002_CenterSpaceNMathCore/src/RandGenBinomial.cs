@@ -156,11 +156,18 @@ namespace CenterSpace.NMath.Core
 				v[i] = this.Next();
 		}
 
+		/// <summary>Fills the given array; each element takes two deviates, the real part first.</summary>
+		public override void Fill(FloatComplex[] v)
+		{
+			for(int i = 0; i < v.Length; i++)
+				v[i] = new FloatComplex((float) Next(), (float) Next());
+		}
+
 		// Uses this.Next() to generate each value
 		public override void Fill(DoubleComplex[] v) 
 		{
 			for (int i=0; i<v.Length; i++)
-				v[i] = new FloatComplex(this.Next(),this.Next());
+				v[i] = new DoubleComplex(this.Next(),this.Next());
 		}
 		#endregion
 		#region Fields

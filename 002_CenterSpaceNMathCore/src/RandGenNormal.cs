@@ -211,6 +211,20 @@ namespace CenterSpace.NMath.Core
       for(int i = 0; i < v.Length; i++)
         v[i] = Next();
     }
+
+    /// <summary>Fills the given array; each element takes two deviates, the real part first.</summary>
+    public override void Fill(FloatComplex[] v)
+    {
+      for(int i = 0; i < v.Length; i++)
+        v[i] = new FloatComplex((float) Next(), (float) Next());
+    }
+
+    /// <summary>Fills the given array; each element takes two deviates, the real part first.</summary>
+    public override void Fill(DoubleComplex[] v)
+    {
+      for(int i = 0; i < v.Length; i++)
+        v[i] = new DoubleComplex(Next(), Next());
+    }
     #endregion
 
     #region Fields
