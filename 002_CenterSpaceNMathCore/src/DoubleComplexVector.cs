@@ -115,6 +115,25 @@ namespace CenterSpace.NMath.Core
       current_ = -stride;
     }
 
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element zero.</summary>
+    public DoubleComplexVector( int n )
+    {
+      block_ = new DoubleComplexDataBlock( n );
+      numElements_ = n;
+    }
+
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element set to <c>value</c>.</summary>
+    public DoubleComplexVector( int n, DoubleComplex value ) : this( n )
+    {
+      for ( int i = 0; i < n; i++ ) block_[i] = value;
+    }
+
+    /// <summary>Constructor. Pairs element i of <c>reals</c> with element i of <c>imags</c>.</summary>
+    public DoubleComplexVector( DoubleVector reals, DoubleVector imags ) : this( reals.Length )
+    {
+      for ( int i = 0; i < numElements_; i++ ) block_[i] = new DoubleComplex( reals[i], imags[i] );
+    }
+
     #region Create from Data Base Tables
 
     /// <summary>Creates a vector from two parallel <see cref="DataTable"/>s.</summary>
@@ -768,6 +787,22 @@ namespace CenterSpace.NMath.Core
     private void InternalParse( string s, System.Globalization.NumberStyles styles )
     {
       InternalParse( s, styles, true );
+    }
+
+    /// <summary>
+    /// Parses the elements, separated by white space; brackets are skipped, so both a whole "[ ... ]"
+    /// string and the inner text from the reader parser are accepted.
+    /// </summary>
+    private void InternalParse( string s, System.Globalization.NumberStyles styles, bool style )
+    {
+      // Each element ends with its closing parenthesis.
+      System.Collections.Generic.List<DoubleComplex> list = new System.Collections.Generic.List<DoubleComplex>();
+      foreach ( string token in s.Split( ')', '[', ']' ) )
+        if ( token.Trim().Length > 0 )
+          list.Add( style ? DoubleComplex.Parse( token, styles ) : DoubleComplex.Parse( token ) );
+      block_ = new DoubleComplexDataBlock( list.ToArray(), 0 );
+      numElements_ = list.Count;
+      stride_ = 1;
     }
 
     #endregion Formatted IO

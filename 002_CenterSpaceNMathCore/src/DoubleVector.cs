@@ -228,6 +228,25 @@ namespace CenterSpace.NMath.Core
       current_ = -stride;
     }
 
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element zero.</summary>
+    public DoubleVector( int n )
+    {
+      block_ = new DoubleDataBlock( n );
+      numElements_ = n;
+    }
+
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element set to <c>value</c>.</summary>
+    public DoubleVector( int n, double value ) : this( n )
+    {
+      for ( int i = 0; i < n; i++ ) block_[i] = value;
+    }
+
+    /// <summary>Constructor. Instantiates a vector holding a copy of the given elements.</summary>
+    public DoubleVector( params double[] elements ) : this( elements.Length )
+    {
+      for ( int i = 0; i < elements.Length; i++ ) block_[i] = elements[i];
+    }
+
     /// <summary>
     /// Constructor. Instantiates a <c>DoubleVector</c> from a single-column
     /// <c>DataView</c>.
@@ -1021,6 +1040,20 @@ namespace CenterSpace.NMath.Core
     private void InternalParse(string s, NumberStyles styles)
     {
       InternalParse( s, styles, true );
+    }
+
+    /// <summary>
+    /// Parses the elements, separated by white space; brackets are skipped, so both a whole "[ ... ]"
+    /// string and the inner text from the reader parser are accepted.
+    /// </summary>
+    private void InternalParse( string s, NumberStyles styles, bool style )
+    {
+      string[] tokens = s.Split( new char[] { ' ', '\t', '\r', '\n', '[', ']' }, StringSplitOptions.RemoveEmptyEntries );
+      block_ = new DoubleDataBlock( tokens.Length );
+      numElements_ = tokens.Length;
+      for ( int i = 0; i < tokens.Length; i++ )
+        block_[i] = style ? double.Parse( tokens[i], styles ) : double.Parse( tokens[i] );
+      stride_ = 1;
     }
 
     public DataTable ToDataTable()

@@ -122,6 +122,25 @@ namespace CenterSpace.NMath.Core
       current_ = -stride;
     }
 
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element zero.</summary>
+    public FloatComplexVector( int n )
+    {
+      block_ = new FloatComplexDataBlock( n );
+      numElements_ = n;
+    }
+
+    /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element set to <c>value</c>.</summary>
+    public FloatComplexVector( int n, FloatComplex value ) : this( n )
+    {
+      for ( int i = 0; i < n; i++ ) block_[i] = value;
+    }
+
+    /// <summary>Constructor. Pairs element i of <c>reals</c> with element i of <c>imags</c>.</summary>
+    public FloatComplexVector( FloatVector reals, FloatVector imags ) : this( reals.Length )
+    {
+      for ( int i = 0; i < numElements_; i++ ) block_[i] = new FloatComplex( reals[i], imags[i] );
+    }
+
     /// <summary>
     /// Constructs a FloatComplexVector from a System.Data.DataTable
     /// </summary>
@@ -765,6 +784,22 @@ namespace CenterSpace.NMath.Core
       => InternalParse( s, 0, false );
     private void InternalParse( string s, NumberStyles styles )
       => InternalParse( s, styles, true );
+
+    /// <summary>
+    /// Parses the elements, separated by white space; brackets are skipped, so both a whole "[ ... ]"
+    /// string and the inner text from the reader parser are accepted.
+    /// </summary>
+    private void InternalParse( string s, NumberStyles styles, bool style )
+    {
+      // Each element ends with its closing parenthesis.
+      System.Collections.Generic.List<FloatComplex> list = new System.Collections.Generic.List<FloatComplex>();
+      foreach ( string token in s.Split( ')', '[', ']' ) )
+        if ( token.Trim().Length > 0 )
+          list.Add( style ? FloatComplex.Parse( token, styles ) : FloatComplex.Parse( token ) );
+      block_ = new FloatComplexDataBlock( list.ToArray(), 0 );
+      numElements_ = list.Count;
+      stride_ = 1;
+    }
 
     #endregion // Parsing
 

@@ -315,6 +315,18 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
   private FloatMatrix() {}
 
   /// <summary>
+  /// Creates a rows x cols matrix of zeros stored compactly in column-major order.
+  /// </summary>
+  public FloatMatrix(int rows, int cols)
+  {
+    dataBlock_ = new FloatDataBlock(rows * cols);
+    rows_ = rows;
+    cols_ = cols;
+    rowStride_ = 1;
+    colStride_ = rows;
+  }
+
+  /// <summary>
   /// Creates a column vector initialized with the contents of the vector.
   /// </summary>
   public FloatMatrix(FloatVector v)
@@ -1071,7 +1083,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
       CheckRowSlice(rowStart, rowLen, rowStride, col);
       
       FloatDataBlock block = new FloatDataBlock(dataBlock_,
-        dataBlock_.Offset + colStride_ * col + rowStart * rowStride_);
+        colStride_ * col + rowStart * rowStride_);
       return new FloatVector(block, rowLen, rowStride * rowStride_);
     }
     set
@@ -1141,7 +1153,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
       CheckColSlice(row, colIndex, colLen, colStride);
 
       FloatDataBlock block = new FloatDataBlock(dataBlock_, 
-        dataBlock_.Offset + rowStride_*row + colIndex*colStride_);
+        rowStride_*row + colIndex*colStride_);
       return new FloatVector(block, colLen, colStride*colStride_);
     }
     set
@@ -1212,6 +1224,22 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
 
   private void InternalParse(String s, NumberStyles styles)
   { InternalParse(s, styles, true); }
+
+  /// <summary>
+  /// Reads the "rows x cols" header with ParseRowAndCol, then the elements in row-major order,
+  /// separated by white space or ';'. Brackets are skipped.
+  /// </summary>
+  private void InternalParse(String s, NumberStyles styles, bool style)
+  {
+    int index = ParseRowAndCol(s);
+    string[] tokens = s.Substring(index).Split(new char[] { ' ', '\t', '\r', '\n', ';', '[', ']' },
+      StringSplitOptions.RemoveEmptyEntries);
+    dataBlock_ = new FloatDataBlock(rows_ * cols_);
+    rowStride_ = 1;
+    colStride_ = rows_;
+    for (int k = 0; k < tokens.Length; k++)
+      this[k / cols_, k % cols_] = style ? float.Parse(tokens[k], styles) : float.Parse(tokens[k]);
+  }
   #endregion
    
   #region private helpers

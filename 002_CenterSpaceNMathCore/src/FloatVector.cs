@@ -95,6 +95,19 @@ namespace CenterSpace.NMath.Core
    	current_ = -stride;
   }
 
+  /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element zero.</summary>
+  public FloatVector( int n )
+  {
+    block_ = new FloatDataBlock( n );
+    numElements_ = n;
+  }
+
+  /// <summary>Constructor. Instantiates a vector of length <c>n</c> with every element set to <c>value</c>.</summary>
+  public FloatVector( int n, float value ) : this( n )
+  {
+    for ( int i = 0; i < n; i++ ) block_[i] = value;
+  }
+
   /// <summary>
   /// Reads through a default DataView, so deleted rows are left out, because such a view shows only
   /// current rows.
@@ -626,6 +639,20 @@ namespace CenterSpace.NMath.Core
   private void InternalParse( string s, NumberStyles styles )
   {
     InternalParse( s, styles, true );
+  }
+
+  /// <summary>
+  /// Parses the elements, separated by white space; brackets are skipped, so both a whole "[ ... ]"
+  /// string and the inner text from the reader parser are accepted.
+  /// </summary>
+  private void InternalParse( string s, NumberStyles styles, bool style )
+  {
+    string[] tokens = s.Split( new char[] { ' ', '\t', '\r', '\n', '[', ']' }, StringSplitOptions.RemoveEmptyEntries );
+    block_ = new FloatDataBlock( tokens.Length );
+    numElements_ = tokens.Length;
+    for ( int i = 0; i < tokens.Length; i++ )
+      block_[i] = style ? float.Parse( tokens[i], styles ) : float.Parse( tokens[i] );
+    stride_ = 1;
   }
   #endregion
   #region data conversion
