@@ -140,19 +140,10 @@ namespace CenterSpace.NMath.Core
       return ( norm == NormType.OneNorm ? oneNorm_ : infinityNorm_ ) * Norm( Inverse(), norm );
     }
 
+    // The one norm is the infinity norm of the transpose, a view that shares A's block.
     private static double Norm( DoubleMatrix A, NormType norm )
     {
-      bool byColumn = norm == NormType.OneNorm;
-      int outer = byColumn ? A.Cols : A.Rows, inner = byColumn ? A.Rows : A.Cols;
-      double max = 0;
-      for ( int k = 0; k < outer; k++ )
-      {
-        double sum = 0;
-        for ( int l = 0; l < inner; l++ )
-          sum += Math.Abs( byColumn ? A[l, k] : A[k, l] );
-        max = sum > max ? sum : max;
-      }
-      return max;
+      return norm == NormType.OneNorm ? A.Transpose().InfinityNorm() : A.InfinityNorm();
     }
   }
 }

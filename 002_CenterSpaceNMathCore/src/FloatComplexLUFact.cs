@@ -140,19 +140,10 @@ namespace CenterSpace.NMath.Core
       return ( norm == NormType.OneNorm ? oneNorm_ : infinityNorm_ ) * Norm( Inverse(), norm );
     }
 
+    // The one norm is the infinity norm of the transpose, a view that shares A's block.
     private static float Norm( FloatComplexMatrix A, NormType norm )
     {
-      bool byColumn = norm == NormType.OneNorm;
-      int outer = byColumn ? A.Cols : A.Rows, inner = byColumn ? A.Rows : A.Cols;
-      float max = 0;
-      for ( int k = 0; k < outer; k++ )
-      {
-        float sum = 0;
-        for ( int l = 0; l < inner; l++ )
-          sum += FloatComplex.Norm( byColumn ? A[l, k] : A[k, l] );
-        max = sum > max ? sum : max;
-      }
-      return max;
+      return norm == NormType.OneNorm ? A.Transpose().InfinityNorm() : A.InfinityNorm();
     }
   }
 }

@@ -142,17 +142,7 @@ namespace CenterSpace.NMath.Core
 
     private static float Norm( FloatMatrix A, NormType norm )
     {
-      bool byColumn = norm == NormType.OneNorm;
-      int outer = byColumn ? A.Cols : A.Rows, inner = byColumn ? A.Rows : A.Cols;
-      float max = 0;
-      for ( int k = 0; k < outer; k++ )
-      {
-        float sum = 0;
-        for ( int l = 0; l < inner; l++ )
-          sum += Math.Abs( byColumn ? A[l, k] : A[k, l] );
-        max = sum > max ? sum : max;
-      }
-      return max;
+      return norm == NormType.OneNorm ? A.OneNorm() : A.InfinityNorm();
     }
   }
 }
