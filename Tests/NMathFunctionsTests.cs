@@ -16,4 +16,20 @@ public class NMathFunctionsTests
     DoubleComplex l = NMathFunctions.Log(new DoubleComplex(Math.E, 0.0));
     Assert.Equal(1.0, l.Real, 12);
   }
+
+  [Fact]
+  public void ComplexSqrtIsThePrincipalRootWithoutCancellation()
+  {
+    DoubleComplex d = NMathFunctions.Sqrt(new DoubleComplex(-4, 0));
+    Assert.Equal(new DoubleComplex(0, 2), d);
+    d = NMathFunctions.Sqrt(new DoubleComplex(1, 1e-9));
+    Assert.Equal(1.0, d.Real, 12);
+    Assert.Equal(5e-10, d.Imag, 15);
+
+    FloatComplex f = NMathFunctions.Sqrt(new FloatComplex(-9, 0));
+    Assert.Equal(new FloatComplex(0, 3), f);
+    f = NMathFunctions.Sqrt(new FloatComplex(1, 1e-4f));
+    Assert.Equal(1.0f, f.Real, 6);
+    Assert.Equal(5e-5f, f.Imag, 9);
+  }
 }

@@ -25,6 +25,19 @@ public class RangeSliceTests
   }
 
   [Fact]
+  public void FromTheEndToAFixedIndexCountsDownToThatIndex()
+  {
+    Slice s = new Slice(0, 1);
+    s.Set(Position.End, 2, -1);
+    Assert.Equal(9, s.Begin(10));
+    Assert.Equal(8, s.Length(10));
+
+    Range r = new Range(Position.End, Position.Beginning, -2);
+    r.Set(Position.End, 3, -2);
+    Assert.Equal(4, r.Length(10));
+  }
+
+  [Fact]
   public void InvalidSlicesThrowAndLeaveTheSliceUnchanged()
   {
     Assert.Throws<InvalidArgumentException>(() => new Slice(2, 3, -2));

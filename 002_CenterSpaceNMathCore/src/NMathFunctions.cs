@@ -276,22 +276,20 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <summary>
-    /// Handles two cases. A zero imaginary part takes the real square root of the real part
-    /// directly. Otherwise w = sqrt((|c| − Re c)/2) becomes the imaginary part and u = Im c/(2w)
-    /// the real part. Because |c| &gt; Re c whenever Im c ≠ 0, w is positive and the division is
-    /// defined. For c = 3 + 4i: |c| = 5, w = 1 and u = 2, giving 2 + i, whose square is 3 + 4i. In
-    /// this branch the root's imaginary part is always non-negative.
+    /// Returns the principal root, whose real part is non-negative. With t = sqrt((|c| + |Re c|)/2)
+    /// there is no cancellation: for Re c ≥ 0 the root is t + (Im c/(2t))i, otherwise
+    /// |Im c|/(2t) + ti with t taking the sign of Im c. A zero c gives zero. For c = 3 + 4i: |c| = 5,
+    /// t = 2 and the root is 2 + i, whose square is 3 + 4i. For c = −4: t = 2 and the root is 2i.
     /// </summary>
     public static FloatComplex Sqrt( FloatComplex c )
     {
-      if( c.Imag == 0.0f )
-	return new FloatComplex( (float)Math.Sqrt( (double)(c.Real)), 0.0f);
+      float t = (float)Math.Sqrt( ( (double)Abs(c) + Math.Abs( (double)c.Real ) )/2.0 );
+      if( t == 0.0f )
+	return new FloatComplex( 0.0f, 0.0f );
+      else if( c.Real >= 0.0f )
+	return new FloatComplex( t, c.Imag/(2.0f*t) );
       else
-      {
-	float w = (float)Math.Sqrt( (double)( (Abs(c) - c.Real)/2.0f ));
-	float u = (float)( c.Imag/(2.0f*w) );
-	return new FloatComplex( u, w );
-      }
+	return new FloatComplex( Math.Abs(c.Imag)/(2.0f*t), c.Imag < 0.0f ? -t : t );
     }
 
     /// <summary>
@@ -410,21 +408,18 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <summary>
-    /// Uses the same two-branch formula as the float version, in double. The zero test compares the
-    /// double imaginary part against 0.0f, which widens to exactly 0.0. For c = −4i: |c| = 4, w =
-    /// sqrt(2) ≈ 1.4142 and u = −4/(2·1.4142) ≈ −1.4142. That gives −1.4142 + 1.4142i, whose square
-    /// is −4i.
+    /// Uses the same principal-root formula as the float version, in double. For c = −4i: |c| = 4,
+    /// t = sqrt(2) ≈ 1.4142 and the root is 1.4142 − 1.4142i, whose square is −4i.
     /// </summary>
     public static DoubleComplex Sqrt( DoubleComplex c )
     {
-      if( c.Imag == 0.0f )
-	return new DoubleComplex( (double) Math.Sqrt( c.Real ), 0.0);
+      double t = Math.Sqrt( ( Abs(c) + Math.Abs(c.Real) )/2.0 );
+      if( t == 0.0 )
+	return new DoubleComplex( 0.0, 0.0 );
+      else if( c.Real >= 0.0 )
+	return new DoubleComplex( t, c.Imag/(2.0*t) );
       else
-      {
-	double w = (double)Math.Sqrt( (Abs(c) - c.Real)/2.0 );
-	double u = (double)( c.Imag/(2.0*w) );
-	return new DoubleComplex( u, w );
-      }
+	return new DoubleComplex( Math.Abs(c.Imag)/(2.0*t), c.Imag < 0.0 ? -t : t );
     }
 
     public static double   Arg( DoubleComplex c ) 

@@ -224,7 +224,7 @@ namespace CenterSpace.NMath.Core
                 if(stride_ >= 0)
                   length = 1;
                 else
-                  length = start_/-stride_ + 1;
+                  length = (len - 1 - end_)/-stride_ + 1;
                 break;
             }
             break;
