@@ -452,6 +452,9 @@ namespace CenterSpace.NMath.Core
     public static FloatUnaryFunction FloatAcosFunction =
       new FloatUnaryFunction( Acos );
 
+    public static FloatUnaryFunction FloatArgFunction =
+      new FloatUnaryFunction( f => Arg( new FloatComplex( f, 0.0f ) ) );
+
     public static FloatUnaryFunction FloatAsinFunction =
       new FloatUnaryFunction( Asin );
 
@@ -521,12 +524,8 @@ namespace CenterSpace.NMath.Core
     public static FloatVector Acos( FloatVector v )
     { return v.Apply( FloatAcosFunction ); }
 
-    /// <summary>
-    /// Builds a new vector of v.Length and never reads v's elements. The DoubleVector overload
-    /// instead returns v itself.
-    /// </summary>
     public static FloatVector Arg( FloatVector v )
-    { return new FloatVector( v.Length ); }
+    { return v.Apply( FloatArgFunction ); }
 
     public static FloatVector Asin( FloatVector v )
     { return v.Apply( FloatAsinFunction ); }
@@ -886,6 +885,9 @@ namespace CenterSpace.NMath.Core
     public static DoubleUnaryFunction AcosFunction =
       new DoubleUnaryFunction( Math.Acos );
 
+    public static DoubleUnaryFunction ArgFunction =
+      new DoubleUnaryFunction( d => Arg( new DoubleComplex( d, 0.0 ) ) );
+
     public static DoubleUnaryFunction AsinFunction =
       new DoubleUnaryFunction( Math.Asin );
 
@@ -946,12 +948,8 @@ namespace CenterSpace.NMath.Core
     public static DoubleVector Acos( DoubleVector v )
     { return v.Apply( AcosFunction ); }
 
-    /// <summary>
-    /// Returns v itself, the same instance, so writing into the result changes v. The float
-    /// overload instead allocates a new vector.
-    /// </summary>
     public static DoubleVector Arg( DoubleVector v )
-    { return v; }
+    { return v.Apply( ArgFunction ); }
 
     public static DoubleVector Asin( DoubleVector v )
     { return v.Apply( AsinFunction ); }
@@ -1814,14 +1812,14 @@ namespace CenterSpace.NMath.Core
 
     /// <summary>
     /// The element-wise float matrix wrappers reuse the vector-section delegates through the
-    /// matrix's Apply. Arg, Conj and Real return A itself, and Imag allocates a new matrix of A's
-    /// shape without reading A.
+    /// matrix's Apply. Conj and Real return A itself, and Imag allocates a new matrix of A's shape
+    /// without reading A.
     /// </summary>
     public static FloatMatrix Acos( FloatMatrix A )
     { return A.Apply( FloatAcosFunction ); }
 
     public static FloatMatrix Arg( FloatMatrix A )
-    { return A; }
+    { return A.Apply( FloatArgFunction ); }
 
     public static FloatMatrix Asin( FloatMatrix A )
     { return A.Apply( FloatAsinFunction ); }
@@ -2305,14 +2303,14 @@ namespace CenterSpace.NMath.Core
     { return A.Apply( AbsFunction ); }
 
     /// <summary>
-    /// The double matrix wrappers pass the System.Math delegates to Apply. Arg, Conj and Real
-    /// return A itself rather than a copy.
+    /// The double matrix wrappers pass the System.Math delegates to Apply. Conj and Real return A
+    /// itself rather than a copy.
     /// </summary>
     public static DoubleMatrix Acos( DoubleMatrix A )
     { return A.Apply( AcosFunction ); }
 
     public static DoubleMatrix Arg( DoubleMatrix A )
-    { return A; }
+    { return A.Apply( ArgFunction ); }
 
     public static DoubleMatrix Asin( DoubleMatrix A )
     { return A.Apply( AsinFunction ); }
