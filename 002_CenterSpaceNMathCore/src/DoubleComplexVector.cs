@@ -490,9 +490,8 @@ namespace CenterSpace.NMath.Core
     /// <summary>Assigns a value to the vector using a slice.</summary>
     public void Set( Slice slice, DoubleComplex d )
     {
-      // The start comes straight from slice.Start, while the length is resolved against this
-      // vector's length.
-      int begin = slice.Start;
+      // The start and the length are resolved against this vector's length.
+      int begin = slice.Begin( numElements_ );
       int length = slice.Length( numElements_ );
       int end = begin + (slice.Stride * (length - 1));
 

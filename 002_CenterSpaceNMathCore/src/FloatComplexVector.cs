@@ -486,7 +486,7 @@ namespace CenterSpace.NMath.Core
       // CheckSlice validates the whole slice before anything is written, so an out-of-range slice
       // throws without changing any element. Each targeted position is then set through the int
       // indexer, stepping by slice.Stride.
-      int start = slice.Start;
+      int start = slice.Begin( numElements_ );
       int len = slice.Length( numElements_ );
       int end = start + slice.Stride * (len-1);
       CheckSlice( start, len, slice.Stride );

@@ -375,7 +375,7 @@ namespace CenterSpace.NMath.Core
   /// </summary>
   public void Set( Slice slice, float d )
   {
-    int start = slice.Start;
+    int start = slice.Begin( numElements_ );
     int len = slice.Length( numElements_ );
     int last = start + slice.Stride * ( len - 1 );
     CheckSlice( start, len, slice.Stride );
