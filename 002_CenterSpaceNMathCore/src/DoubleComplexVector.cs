@@ -1419,14 +1419,13 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static implicit operator DoubleComplexVector( DoubleVector v )
     {
-      // Reads the whole backing array of v's data block, so the result has one entry per array
-      // element, unit stride and a fresh block that later changes to v do not reach.
-      double[] data = v.DataBlock.Data;
-      DoubleComplexDataBlock block = new DoubleComplexDataBlock( data.Length );
+      // Reads v's elements in order, so the result has one entry per element of v, unit stride
+      // and a fresh block that later changes to v do not reach.
+      DoubleComplexDataBlock block = new DoubleComplexDataBlock( v.Length );
 
-      for( int i = 0; i < data.Length; i++ )
-        block[ i ] = new DoubleComplex( data[ i ] );
-      return new DoubleComplexVector( block, data.Length, 1 );
+      for( int i = 0; i < v.Length; i++ )
+        block[ i ] = new DoubleComplex( v[ i ] );
+      return new DoubleComplexVector( block, v.Length, 1 );
     }
 
     /// <summary>
@@ -1435,14 +1434,12 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static implicit operator DoubleComplexVector( FloatComplexVector v )
     {
-      // Each FloatComplex entry of the backing array is converted with the explicit cast to
-      // DoubleComplex.
-      FloatComplex[] data = v.DataBlock.Data;
-      DoubleComplexDataBlock block = new DoubleComplexDataBlock( data.Length );
+      // Each FloatComplex element of v is converted with the explicit cast to DoubleComplex.
+      DoubleComplexDataBlock block = new DoubleComplexDataBlock( v.Length );
 
-      for( int i = 0; i < data.Length; i++ )
-        block[ i ] = (DoubleComplex) data[ i ];
-      return new DoubleComplexVector( block, data.Length, 1 );
+      for( int i = 0; i < v.Length; i++ )
+        block[ i ] = (DoubleComplex) v[ i ];
+      return new DoubleComplexVector( block, v.Length, 1 );
     }
     #endregion
 

@@ -1646,15 +1646,14 @@ namespace CenterSpace.NMath.Core
     /// <param name="v"><c>FloatVector</c> to convert.</param>
     public static implicit operator DoubleVector(FloatVector v)
     {
-      // Every float in the source block's Data array is widened to double in a new block. The
-      // result is a stride-1 vector over that block and shares nothing with the FloatVector.
-      float[] fdata = v.DataBlock.Data;
-      DoubleDataBlock ddata = new DoubleDataBlock(fdata.Length);
-      for (int i = 0; i < fdata.Length; ++i)
+      // Each of v's elements, in order, is widened to double in a new block. The result is a
+      // stride-1 vector over that block and shares nothing with the FloatVector.
+      DoubleDataBlock ddata = new DoubleDataBlock(v.Length);
+      for (int i = 0; i < v.Length; ++i)
       {
-        ddata[i] = fdata[i];
+        ddata[i] = v[i];
       }
-      return new DoubleVector(ddata, fdata.Length, 1);
+      return new DoubleVector(ddata, v.Length, 1);
     }
 
 #region Operators

@@ -1285,15 +1285,14 @@ namespace CenterSpace.NMath.Core
     /// </returns>
     public static implicit operator FloatComplexVector( FloatVector v )
     {
-      // Reads the whole Data array of v's block and makes one FloatComplex per entry with the
-      // single-argument constructor. The values go into a new contiguous block of that array's
-      // length, wrapped with stride 1.
-      float[] data = v.DataBlock.Data;
-      FloatComplexDataBlock b = new FloatComplexDataBlock( data.Length );
-      for (int i=0; i<data.Length; i++)
-        b[i] = new FloatComplex(data[i]);
+      // Reads v's elements in order and makes one FloatComplex per element with the
+      // single-argument constructor. The values go into a new contiguous block of v's length,
+      // wrapped with stride 1.
+      FloatComplexDataBlock b = new FloatComplexDataBlock( v.Length );
+      for (int i=0; i<v.Length; i++)
+        b[i] = new FloatComplex(v[i]);
 
-      return new FloatComplexVector( b, data.Length, 1 );
+      return new FloatComplexVector( b, v.Length, 1 );
     }
 
     #endregion // Type conversions
