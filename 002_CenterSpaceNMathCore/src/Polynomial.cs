@@ -537,8 +537,8 @@ public class Polynomial : OneVariableFunction {
     }
 
     public static Polynomial operator -(double s, Polynomial p) {
-	DoubleVector coeff = (DoubleVector) p.Coeff.Clone();
-	coeff[0] = s - coeff[0];
+	DoubleVector coeff = -p.Coeff;
+	coeff[0] += s;
 	return new Polynomial(coeff);
     }
 
