@@ -156,10 +156,10 @@ namespace CenterSpace.NMath.Core
     {
       get
       {
-        if(order_ < 1)
+        if(order_ < 0)
           return null;
-        // The leading order_ by order_ block of tableau_.
-        Slice r = new Slice(0, order_);
+        // The leading order_ + 1 by order_ + 1 block of tableau_, rows and columns 0 to order_.
+        Slice r = new Slice(0, order_ + 1);
         return tableau_[r, r];
       }
     }
