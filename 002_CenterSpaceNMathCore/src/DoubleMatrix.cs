@@ -74,7 +74,7 @@ namespace CenterSpace.NMath.Core
     }
 
     /// <summary>
-    /// Copies value into the rows and columns that the two slices select.
+    /// Gets a view of the rows and columns that the two slices select, or copies value into them.
     /// </summary>
     public DoubleMatrix this[Slice rowSlice, Slice colSlice]
     {

@@ -885,6 +885,7 @@ namespace CenterSpace.NMath.Core
     public static DoubleUnaryFunction AcosFunction =
       new DoubleUnaryFunction( Math.Acos );
 
+    // System.Math has no argument function, so this one takes the complex Arg of (d, 0): 0 or π.
     public static DoubleUnaryFunction ArgFunction =
       new DoubleUnaryFunction( d => Arg( new DoubleComplex( d, 0.0 ) ) );
 
