@@ -185,9 +185,9 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <returns>The hash code.</returns>
     public override int GetHashCode() {
-      // Built on the ToString output, so the hash follows the current culture's formatting of both
-      // parts.
-      return this.ToString().GetHashCode();
+      // Built from both parts' own hashes, which agree for 0 and -0 and for any two NaNs, as Equals
+      // does.
+      return HashCode.Combine(Real, Imag);
     }
 
     /// <summary>
@@ -203,9 +203,9 @@ namespace CenterSpace.NMath.Core
     /// The string representation of the value of this instance.
     /// </returns>
     public override string ToString() {
-      // Uses default double formatting under the current culture, so parts 0.1 and -2 give
-      // "(0.1,-2)".
-      return string.Format("({0},{1})", this.Real, this.Imag);
+      // Formats under the invariant culture, which Parse reads back, so parts 0.1 and -2 give
+      // "(0.1,-2)" whatever the current culture.
+      return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1})", this.Real, this.Imag);
     }
 
     /// <summary>
@@ -228,8 +228,8 @@ namespace CenterSpace.NMath.Core
     public string ToString(string formatString) {
       // The format string is applied to each part alone, so "E1" on (1500,0) gives
       // "(1.5E+003,0.0E+000)".
-      return string.Format("({0},{1})", Real.ToString(formatString),
-        Imag.ToString(formatString));
+      return string.Format("({0},{1})", Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
+        Imag.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture));
     }
  
 
@@ -289,9 +289,9 @@ namespace CenterSpace.NMath.Core
         if (list[i].Length < 1) 
           continue;
         else if (style) 
-          doubles[index] = double.Parse(list[i], styles);
+          doubles[index] = double.Parse(list[i], styles, System.Globalization.CultureInfo.InvariantCulture);
         else               
-          doubles[index] = double.Parse(list[i]);
+          doubles[index] = double.Parse(list[i], System.Globalization.CultureInfo.InvariantCulture);
         index++;
       }
 
@@ -526,7 +526,7 @@ namespace CenterSpace.NMath.Core
     /// <c>f</c>.
     /// </returns>
     public static DoubleComplex Divide(DoubleComplex c, float f) {
-      // Resolves to operator /(DoubleComplex, double), so f = 0 gives NaN parts.
+      // Resolves to operator /(DoubleComplex, double), so f = 0 gives infinite or NaN parts.
       return c / f;
     }
 
@@ -818,10 +818,10 @@ namespace CenterSpace.NMath.Core
     /// divided by the <c>right</c> parameter.
     /// </returns>
     public static DoubleComplex operator /(DoubleComplex left, double right ) {
-      // Equal to dividing each part by right, so (3,-9)/3 gives 3*3/9 = 1 and -9*3/9 = -3. right =
-      // 0 makes both parts NaN.
-      double re = left.Real*right / Math.Pow(right,2.0);
-      double im = left.Imag*right / Math.Pow(right,2.0);
+      // Divides each part by right, so (3,-9)/3 gives 1 and -3. right = 0 makes each part an
+      // infinity, or NaN where that part is 0.
+      double re = left.Real / right;
+      double im = left.Imag / right;
       return new DoubleComplex(re,im);
     }
 

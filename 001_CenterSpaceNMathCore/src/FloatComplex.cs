@@ -182,9 +182,9 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <returns>The hash code.</returns>
     public override int GetHashCode() {
-      // The hash is taken from the ToString text, so it follows the current culture's formatting
-      // of both parts, and values that format alike hash alike.
-      return this.ToString().GetHashCode();
+      // Built from both parts' own hashes, which agree for 0 and -0 and for any two NaNs, as Equals
+      // does.
+      return HashCode.Combine(Real, Imag);
     }
 
     /// <summary>
@@ -200,9 +200,9 @@ namespace CenterSpace.NMath.Core
     /// The string representation of the value of this instance.
     /// </returns>
     public override string ToString() {
-      // Uses default float formatting under the current culture, so Real 3 and Imag 4.2 give
-      // "(3,4.2)". GetHashCode hashes this same text.
-      return string.Format("({0},{1})", this.Real, this.Imag);
+      // Formats under the invariant culture, which Parse reads back, so Real 3 and Imag 4.2 give
+      // "(3,4.2)" whatever the current culture.
+      return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1})", this.Real, this.Imag);
     }
 
     /// <summary>
@@ -225,8 +225,8 @@ namespace CenterSpace.NMath.Core
     public string ToString(string formatString) {
       // The format string is applied to each part separately, so "F2" on (1,0.5) gives
       // "(1.00,0.50)". A format string that float.ToString rejects throws FormatException.
-      return string.Format("({0},{1})", Real.ToString(formatString),
-        Imag.ToString(formatString));
+      return string.Format("({0},{1})", Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
+        Imag.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture));
     }
  
 
@@ -237,7 +237,7 @@ namespace CenterSpace.NMath.Core
     /// <param name="s">String from which to construct the <see cref="FloatComplex"/>.</param>
     private void InternalParse(string s) {
       // Because the flag is false, the styles argument is never read, and each part is parsed with
-      // double.Parse's default styles and the current culture.
+      // double.Parse's default styles and the invariant culture.
       InternalParse(s, (System.Globalization.NumberStyles)0, false);
     }
 
@@ -292,9 +292,9 @@ namespace CenterSpace.NMath.Core
         if (list[i].Length < 1) 
           continue;
         else if (style) 
-          floats[index] = (float)double.Parse(list[i], styles);
+          floats[index] = (float)double.Parse(list[i], styles, System.Globalization.CultureInfo.InvariantCulture);
         else               
-          floats[index] = (float)double.Parse(list[i]);
+          floats[index] = (float)double.Parse(list[i], System.Globalization.CultureInfo.InvariantCulture);
         index++;
       }
 
@@ -532,8 +532,8 @@ namespace CenterSpace.NMath.Core
     /// <c>f</c>.
     /// </returns>
     public static FloatComplex Divide(FloatComplex c, float f) {
-      // Resolves to operator /(FloatComplex, float), so a zero f gives NaN parts rather than an
-      // exception.
+      // Resolves to operator /(FloatComplex, float), so a zero f gives infinite or NaN parts rather
+      // than an exception.
       return c / f;
     }
 
@@ -819,11 +819,10 @@ namespace CenterSpace.NMath.Core
     /// divided by the <c>right</c> parameter.
     /// </returns>
     public static FloatComplex operator /(FloatComplex left, float right ) {
-      // Multiplying by right and dividing by its square is the same as dividing by right, so
-      // (6,4)/2 gives 6*2/4 = 3 and 4*2/4 = 2. When right is 0, both parts become 0/0, which is
-      // NaN.
-      float re = left.Real*right / (float)Math.Pow(right,2.0);
-      float im = left.Imag*right / (float)Math.Pow(right,2.0);
+      // Divides each part by right, so (6,4)/2 gives 3 and 2. When right is 0, each part becomes an
+      // infinity, or NaN where that part is 0.
+      float re = left.Real / right;
+      float im = left.Imag / right;
       return new FloatComplex(re,im);
     }
 
