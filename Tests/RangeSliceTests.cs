@@ -38,6 +38,21 @@ public class RangeSliceTests
   }
 
   [Fact]
+  public void FromTheBeginningToAFixedIndexIncludesThatIndex()
+  {
+    Slice s = new Slice(3, 2);
+    s.Set(Position.Beginning, 5, 1);
+    Assert.Equal(0, s.Begin(10));
+    Assert.Equal(6, s.Length(10));
+    s.Set(Position.Beginning, 0, 1);
+    Assert.Equal(1, s.Length(10));
+
+    Range r = new Range(3, 4);
+    r.Set(Position.Beginning, 6, 2);
+    Assert.Equal(4, r.Length(10));
+  }
+
+  [Fact]
   public void InvalidSlicesThrowAndLeaveTheSliceUnchanged()
   {
     Assert.Throws<InvalidArgumentException>(() => new Slice(2, 3, -2));

@@ -1,8 +1,7 @@
 /*
  * Lets a slice be given by its first and last index instead of by an element count. The override
  * of Set(int, int, int) reads its second argument as an end index and derives numElements_ from
- * it. Because Set is virtual, Slice code that calls Set(0, end, stride) gets the same reading on a
- * Range. The constructors taking Position values reuse Slice's marker-based Set overloads.
+ * it. The constructors taking Position values reuse Slice's marker-based Set overloads.
  */
 using System;
 using CenterSpace.NMath.Core;

@@ -411,10 +411,16 @@ namespace CenterSpace.NMath.Core
       if(stride == 0)
         throw new InvalidArgumentException("Stride cannot be zero.");
 
-      // This call is virtual. On a plain Slice the second argument is read as an element count,
-      // while Range's override reads it as an end index.
+      // From index 0 to the end index, which is included when the stride lands on it: end 5 and
+      // stride 2 give 5/2 + 1 = 3 elements, indices 0, 2 and 4.
       if(position == Position.Beginning)
-        this.Set(0, end, stride);
+      {
+        if(stride < 0 && end > 0)
+          throw new InvalidArgumentException("Stride of " + stride + " is invalid.  Must be positive.");
+        start_ = 0;
+        end_ = end;
+        numElements_ = end/stride + 1;
+      }
       else if(position == Position.MidPoint)
       {
         // start_ -2 marks the midpoint; the stride direction is not checked here.
