@@ -323,12 +323,12 @@ public class GaussKronrod21Integrator : IIntegrator, ICloneable
     // absScaledFunctionEstimate_ is estimate of integral of absval of
     // function minus its mean value
     double meanValue = 0.5 * resultGK21 / intervalHalfLength_;
-    // meanValue is K21 / (upper - lower), the function's average over the interval; it is
-    // subtracted from each pair sum and from the center value before absolute values are taken. If
-    // lower equals upper it is NaN, yet for finite function values the error still comes out 0.
-    // Both estimates are 0, so RescaleError skips the scaling for a zero error and the floor for a
-    // zero absFunctionEstimate_.
-    DoubleVector scaledAbsFunctionValues = functionValues_ - meanValue;
+    // meanValue is K21 / (upper - lower), the function's average over the interval; twice it is
+    // subtracted from each pair sum of two values, and once from the center value, before absolute
+    // values are taken. If lower equals upper it is NaN, yet for finite function values the error
+    // still comes out 0. Both estimates are 0, so RescaleError skips the scaling for a zero error
+    // and the floor for a zero absFunctionEstimate_.
+    DoubleVector scaledAbsFunctionValues = functionValues_ - 2.0 * meanValue;
     scaledAbsFunctionValues.Transform( NMathFunctions.AbsFunction );
     absScaledFunctionEstimate_ =
       weightsGK21_[ weightsGK21_.Length - 1 ] * Math.Abs(
