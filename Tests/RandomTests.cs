@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using CenterSpace.NMath.Core;
 using Xunit;
 
@@ -41,6 +42,18 @@ public class RandomTests
     foreach(DoubleComplex z in c) { re += z.Real; im += z.Imag; }
     Assert.Equal(2.0, re/c.Length, 1);
     Assert.Equal(2.0, im/c.Length, 1);
+  }
+
+  [Fact]
+  public void BinomialGeneratorsOnTwoThreadsKeepTheirOwnTrials()
+  {
+    RandGenBinomial small = new RandGenBinomial(100, 0.5), large = new RandGenBinomial(5000, 0.3);
+    double[] x = new double[200000], y = new double[200000];
+    Thread other = new Thread(() => large.Fill(y));
+    other.Start();
+    small.Fill(x);
+    other.Join();
+    Assert.All(x, count => Assert.InRange(count, 0, 100));
   }
 
   [Fact]

@@ -3,8 +3,7 @@
  * probability, from the inherited uniform delegate. Next folds the probability to at most 0.5,
  * picks one of three methods by the trial count and the mean, and mirrors the result back at the
  * end. Values the rejection method derives from the trial count and probability are cached in
- * static fields and recomputed only when those inputs differ from the last ones seen, so every
- * instance shares that cache.
+ * each instance's fields and recomputed only when those inputs differ from the last ones seen.
  */
 using System;
 
@@ -174,9 +173,9 @@ namespace CenterSpace.NMath.Core
 
 		private int n;
 		private double pp;
-		private static double pc, plog, pclog, en, oldg; 
-		private static double pold = -1.0;
-		private static int nold = -1;
+		private double pc, plog, pclog, en, oldg; 
+		private double pold = -1.0;
+		private int nold = -1;
 
 		#endregion
 	}
