@@ -1057,7 +1057,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
     }
     set
     {
-      if (row >= rows_ || col >= cols_)
+      if (row >= rows_ || col >= cols_ || row < 0 || col < 0)
       {
         string s = String.Format("({0},{1}) is out of bounds.", row, col);
         throw new IndexOutOfRangeException(s);
@@ -1280,9 +1280,10 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
 
   private void CheckRowSlice(int rowStart, int rowLen, int rowStride, int col)
   {
-    // rowEnd is the last row the slice touches; start 1, stride 2 and length 3 give 1 + 2*2 = 5.
+    // rowEnd is the last row the slice touches; start 1, stride 2 and length 3 give 1 + 2*2 = 5,
+    // which must lie below rows_.
     int rowEnd = rowStart + rowStride * (rowLen - 1);
-    if (rowStart >= rows_ || rowEnd > rows_ || col >= cols_ || col < 0)
+    if (rowStart >= rows_ || rowEnd >= rows_ || col >= cols_ || col < 0)
     {
       string s = String.Format("(Slice({0},{1},{2}),{3}) is out of bounds.",
         rowStart, rowLen, rowStride, col);
@@ -1295,7 +1296,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
     // colEnd is the last column the slice touches, worked out the same way as rowEnd in
     // CheckRowSlice.
     int colEnd = colStart + colStride * (colLen - 1);
-    if (colStart >= cols_ || colEnd > cols_ || row >= rows_ || row < 0)
+    if (colStart >= cols_ || colEnd >= cols_ || row >= rows_ || row < 0)
     {
       string s = String.Format("(Slice({0},{1},{2}),{3}) is out of bounds.",
         row, colStart, colLen, colStride);
@@ -1311,7 +1312,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
     int rowEnd = rowStart + rowStride * (rowLen - 1);
     int colEnd = colStart + colStride * (colLen - 1);
     if (colStart >= cols_ || rowStart >= rows_ ||
-        rowEnd > rows_ || colEnd > cols_)
+        rowEnd >= rows_ || colEnd >= cols_)
     {
       string s =
         String.Format("(Slice({0},{1},{2}), Slice({3},{4},{5})) is out of " +
@@ -1330,27 +1331,24 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
   private int ParseRowAndCol(string s)
   {
     int index = 0;
-    while (Char.IsWhiteSpace(s, index)) index++;
+    while (index < s.Length && Char.IsWhiteSpace(s, index)) index++;
     // With no leading digit, neither dimension is set, and the index after any whitespace is
     // returned.
-    if(!Char.IsDigit(s, index) || index >= s.Length) return index;
+    if(index >= s.Length || !Char.IsDigit(s, index)) return index;
     int start = index;
-    while(Char.IsDigit(s, index)) index++;
+    while(index < s.Length && Char.IsDigit(s, index)) index++;
     int count = index - start;
     rows_ = int.Parse(s.Substring(start, count));
-    while (Char.IsWhiteSpace(s, index)) index++;
+    while (index < s.Length && Char.IsWhiteSpace(s, index)) index++;
     // A digit right after the row count and any whitespace means there is no separator, as in "2
     // 3", and nothing is skipped.
-    if(!Char.IsDigit(s, index))
-    {
-      if(index >= s.Length) return index;
-      index++;
-    }
-    while (Char.IsWhiteSpace(s, index)) index++;
+    if(index >= s.Length) return index;
+    if(!Char.IsDigit(s, index)) index++;
+    while (index < s.Length && Char.IsWhiteSpace(s, index)) index++;
     // If no column count follows, rows_ is already set and cols_ keeps its earlier value.
-    if(!Char.IsDigit(s, index) || index >= s.Length) return index;
+    if(index >= s.Length || !Char.IsDigit(s, index)) return index;
     start = index;
-    while(Char.IsDigit(s, index)) index++;
+    while(index < s.Length && Char.IsDigit(s, index)) index++;
     count = index - start;
     cols_ = int.Parse(s.Substring(start, count));
     return index;
