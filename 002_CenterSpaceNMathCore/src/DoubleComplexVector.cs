@@ -268,7 +268,7 @@ namespace CenterSpace.NMath.Core
         int lengthSlice = slice.Length( numElements_ );
         int end = beginSlice + (slice.Stride * (lengthSlice - 1));
 
-        if( end > numElements_ )
+        if( end >= numElements_ )
         {
           string msg = string.Format(
             "Slice({0},{1},{2}) is out of bounds.", beginSlice, lengthSlice, slice.Stride );
@@ -298,7 +298,7 @@ namespace CenterSpace.NMath.Core
       set
       {
         // Writes go into the shared block, so every view over the same entries sees the new value.
-        if( position >= numElements_ )
+        if( position < 0 || position >= numElements_ )
         {
           string msg = string.Format( "index {0} is out of bounds.", position );
           throw new IndexOutOfRangeException( msg );
@@ -850,7 +850,7 @@ namespace CenterSpace.NMath.Core
       int end = start + (stride * (len - 1));
 
       // Slicing the vector and parameters out of bounds.
-      if( start >= numElements_ || end > numElements_ )
+      if( start >= numElements_ || end >= numElements_ )
       {
         string msg = string.Format(
           "Slice({0},{1},{2}) is out of bounds.", start, len, stride );

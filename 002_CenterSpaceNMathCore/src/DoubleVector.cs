@@ -390,9 +390,9 @@ namespace CenterSpace.NMath.Core
         int length = slice.Length( numElements_ );
         int end = begin + slice.Stride*(length-1);
 
-        // Throws when the computed last position is greater than Length; each write below is also
+        // Throws when the computed last position is not below Length; each write below is also
         // range-checked by the int indexer.
-        if (end > numElements_)
+        if (end >= numElements_)
         {
           string msg;
           msg = string.Format("Slice({0},{1},{2}) is out of bounds.",
@@ -436,7 +436,7 @@ namespace CenterSpace.NMath.Core
       set
       {
         //  Check for semi-valid bounds
-        if (position >= numElements_  )
+        if (position < 0 || position >= numElements_  )
         {
           string s = string.Format( "index {0} is out of bounds.", position );
           throw new IndexOutOfRangeException( s );
@@ -1086,15 +1086,15 @@ namespace CenterSpace.NMath.Core
     }
 
      /// <summary>
-     /// Range test shared by slice reads and Set. It throws when the first position is not below
-     /// Length or the computed last position is greater than Length. Example: on length 6, start 1
+     /// Range test shared by slice reads and Set. It throws when the first position or the computed
+     /// last position is not below Length. Example: on length 6, start 1
      /// with length 3 and stride 2 gives end 5 and passes, while start 6 throws.
      /// </summary>
      private void CheckSlice(int start, int len, int stride)
     {
       int end = start + stride*(len-1);
 
-      if (start >= numElements_ || end > numElements_)
+      if (start >= numElements_ || end >= numElements_)
       {
         string msg;
         msg = string.Format("Slice({0},{1},{2}) is out of bounds.",

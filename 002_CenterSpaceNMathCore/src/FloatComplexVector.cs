@@ -232,7 +232,7 @@ namespace CenterSpace.NMath.Core
         int start = slice.Begin( numElements_ );
         int len = slice.Length( numElements_ );
         int end = start + slice.Stride*(len-1);
-        if (end > numElements_)
+        if (end >= numElements_)
         {
           string message = String.Format(
             "Slice({0},{1},{2}) is out of bounds.", start, len, slice.Stride);
@@ -269,7 +269,7 @@ namespace CenterSpace.NMath.Core
       // value is seen by every vector that holds the same block_.
       set
       { 
-        if ( position>=numElements_ )
+        if ( position<0 || position>=numElements_ )
         {
           string message = String.Format(
             "index {0} is out of bounds.", position );
@@ -820,13 +820,13 @@ namespace CenterSpace.NMath.Core
 
     /// <summary>
     /// end is the logical index of the last element the slice touches; start 1, length 3 and stride
-    /// 2 give end 5. Throws IndexOutOfRangeException naming the slice when start is not below the
-    /// length or when end is greater than the length.
+    /// 2 give end 5. Throws IndexOutOfRangeException naming the slice when start or end is not below
+    /// the length.
     /// </summary>
     private void CheckSlice( int start, int len, int stride )
     {
       int end = start + stride*(len - 1);
-      if (start >= numElements_ || end > numElements_)
+      if (start >= numElements_ || end >= numElements_)
       {
         string message = String.Format(
           "Slice({0},{1},{2}) is out of bounds.", start, len, stride);

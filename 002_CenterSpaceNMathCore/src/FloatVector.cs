@@ -194,7 +194,7 @@ namespace CenterSpace.NMath.Core
       int len = slice.Length( numElements_ );
       int last = start + slice.Stride * ( len - 1 );
 
-      if ( last > numElements_ )
+      if ( last >= numElements_ )
       {
         string msg = string.Format( "Slice({0},{1},{2}) is out of bounds.",
           start, len, slice.Stride );
@@ -224,7 +224,7 @@ namespace CenterSpace.NMath.Core
     }
     set
     {
-      if ( position >= numElements_ )
+      if ( position < 0 || position >= numElements_ )
       {
         string msg = string.Format( "index {0} is out of bounds.", position );
         throw new IndexOutOfRangeException( msg );
