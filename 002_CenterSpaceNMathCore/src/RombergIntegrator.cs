@@ -113,8 +113,11 @@ namespace CenterSpace.NMath.Core
       set
       {
         maximumOrder_ = value;
-        // Keeps the tableau one larger than the order in each dimension, as the constructor does.
+        // Keeps the tableau one larger than the order in each dimension, as the constructor does,
+        // and the last order within the rows and columns the resize keeps.
         tableau_.Resize(maximumOrder_ + 1, maximumOrder_ + 1);
+        if(order_ > maximumOrder_)
+          order_ = maximumOrder_;
       }
     }
 
@@ -295,10 +298,9 @@ namespace CenterSpace.NMath.Core
       // NaN.
       tableau_ = new DoubleMatrix( maximumOrder_ + 1, maximumOrder_ + 1, double.NaN );
       tableau_[0, 0] = 0.5 * del * ( fpnts[0] + fpnts[fpnts.Length - 1] );
-      // Set above the tolerance so that, with a positive tolerance_, the loop does not stop before
-      // the first halving. With a tolerance of 0 it equals the tolerance, and the one-panel
-      // trapezoid is returned at once.
-      errorEstimate_ = 100.0 * Math.Abs( tolerance_ );
+      // Set above any tolerance, a tolerance of 0 included, so that the loop does not stop before
+      // the first halving.
+      errorEstimate_ = double.MaxValue;
       int n2 = 0;
       int j,k;
       double ss = tableau_[0,0];
