@@ -148,8 +148,10 @@ namespace CenterSpace.NMath.Core
       {
         maximumOrder_ = value;
         // Keeps the tableau sized to the new order, since Differentiate indexes up to
-        // maximumOrder_ - 1 in both dimensions.
+        // maximumOrder_ - 1 in both dimensions, and the last order within the columns it keeps.
         tableau_.Resize(maximumOrder_, maximumOrder_);
+        if(order_ > maximumOrder_)
+          order_ = maximumOrder_;
       }
     }
 
@@ -277,6 +279,8 @@ namespace CenterSpace.NMath.Core
       // Starting at the largest double lets the first extrapolation always become the best
       // estimate.
       errorEstimate_ = double.MaxValue;
+      // The first column alone is filled until the loop adds more.
+      order_ = 1;
       // Example: for f(x) = x*x every central difference is exactly 2x, so at i = 1 the
       // extrapolation gives 2x with error 0. With a positive tolerance the call then returns with
       // order_ 2.
