@@ -138,7 +138,7 @@ namespace CenterSpace.NMath.Core
       if(haveOne_)
       {
         haveOne_ = false;
-        return randNum_;
+        return mean_ + stdDeviation_*randNum_;
       }
 
       double v1, v2, r;
@@ -158,8 +158,9 @@ namespace CenterSpace.NMath.Core
       // deviates. Example: v1 = 0.3 and v2 = 0.4 give r = 0.25 and fac = sqrt(2.7726/0.25) ≈
       // 3.330, so the pair is about 0.999 and 1.332.
       double fac = Math.Sqrt(-2*Math.Log(r)/r);
-      // The first deviate is stored already shifted and scaled, ready for the next call to return.
-      randNum_ = mean_ + stdDeviation_*v1*fac;
+      // The first deviate is stored as a standard one, shifted and scaled by the mean and variance
+      // in force when the next call returns it.
+      randNum_ = v1*fac;
       haveOne_ = true;
 
       // With mean 0 and variance 1 the shift and scale would leave the value unchanged, so they
