@@ -228,7 +228,8 @@ namespace CenterSpace.NMath.Core
     public string ToString(string formatString) {
       // The format string is applied to each part alone, so "E1" on (1500,0) gives
       // "(1.5E+003,0.0E+000)".
-      return string.Format("({0},{1})", Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
+      return string.Format("({0},{1})",
+        Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
         Imag.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture));
     }
  

@@ -225,7 +225,8 @@ namespace CenterSpace.NMath.Core
     public string ToString(string formatString) {
       // The format string is applied to each part separately, so "F2" on (1,0.5) gives
       // "(1.00,0.50)". A format string that float.ToString rejects throws FormatException.
-      return string.Format("({0},{1})", Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
+      return string.Format("({0},{1})",
+        Real.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture),
         Imag.ToString(formatString, System.Globalization.CultureInfo.InvariantCulture));
     }
  
