@@ -1087,8 +1087,8 @@ namespace CenterSpace.NMath.Core
 
      /// <summary>
      /// Range test shared by slice reads and Set. It throws when the first position or the computed
-     /// last position is not below Length. Example: on length 6, start 1
-     /// with length 3 and stride 2 gives end 5 and passes, while start 6 throws.
+     /// last position is not below Length. Example: on length 6, start 1 with length 3 and stride 2
+     /// gives end 5 and passes, while start 6 throws.
      /// </summary>
      private void CheckSlice(int start, int len, int stride)
     {
