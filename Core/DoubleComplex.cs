@@ -242,7 +242,7 @@ namespace CenterSpace.NMath.Core
     private void InternalParse(string s) {
       // With the flag false the styles argument is not read, and each part goes through
       // double.Parse's default styles.
-      InternalParse(s, (System.Globalization.NumberStyles)0, false);
+      InternalParse(s, System.Globalization.NumberStyles.None, false);
     }
 
     /// <summary>

@@ -239,7 +239,7 @@ namespace CenterSpace.NMath.Core
     private void InternalParse(string s) {
       // Because the flag is false, the styles argument is never read, and each part is parsed with
       // double.Parse's default styles and the invariant culture.
-      InternalParse(s, (System.Globalization.NumberStyles)0, false);
+      InternalParse(s, System.Globalization.NumberStyles.None, false);
     }
 
     /// <summary>
