@@ -475,7 +475,7 @@ namespace CenterSpace.NMath.Core
       // and fills positions 3 and 4.
       int length = Length;
       Resize( length+v.Length );
-      this[(Slice)new Range(length, Position.End)] = v;
+      this[new Range(length, Position.End)] = v;
       return this;
     }
 
@@ -1126,7 +1126,7 @@ namespace CenterSpace.NMath.Core
       // Returns a view with negative stride over the same storage, not a copy. Example: for a
       // length-4 vector the view starts at element 3 and steps backward, so a write to the
       // reversed view changes the original.
-      return this[(Slice)new Range(Position.End, Position.Start, -1)];
+      return this[new Range(Position.End, Position.Start, -1)];
     }
 
 #region Static methods
@@ -1611,7 +1611,7 @@ namespace CenterSpace.NMath.Core
       // Divides by multiplying with the reciprocal. Example: s = 4 scales by 0.25, while s = 0
       // gives an infinite factor, so nonzero elements become infinities and zero elements become
       // NaN.
-      DotNetBlas.Multiply(u.numElements_, (double) 1 / s, u.block_, u.stride_, v.block_, v.stride_);
+      DotNetBlas.Multiply(u.numElements_, 1.0 / s, u.block_, u.stride_, v.block_, v.stride_);
       return;
     }
 
@@ -1964,7 +1964,7 @@ namespace CenterSpace.NMath.Core
     {
       // Uses the reciprocal, like the three-argument Divide, so s = 0 gives infinities or NaN
       // rather than an exception.
-      return ((double)1 / s) * v;
+      return (1.0 / s) * v;
     }
 
     /// <summary>

@@ -585,8 +585,8 @@ namespace CenterSpace.NMath.Core
       // The squares are formed in double before the cast back, so a part such as 3e20f, whose
       // float square would overflow, still gives 3e20 instead of infinity. For (3,4) the result is
       // 5.
-      return (float) Math.Sqrt( Math.Pow((double)c.Real,2.0) 
-        + Math.Pow((double)c.Imag,2.0) );
+      return (float) Math.Sqrt( Math.Pow(c.Real,2.0) 
+        + Math.Pow(c.Imag,2.0) );
     }
 
     /// <summary>

@@ -135,7 +135,7 @@ namespace CenterSpace.NMath.Core
         // so X[0] becomes the intercept. Example: a 5x2 A becomes a 5x3 matrix.
         decomp_ = new FloatComplexMatrix(A.Rows, A.Cols + 1);
         decomp_.Col(0).Set(new Range(0, Position.End), new FloatComplex(1.0f, 0.0f));
-        decomp_[Slice.All, (Slice)new Range(1, Position.End)] = A;
+        decomp_[Slice.All, new Range(1, Position.End)] = A;
       }
       else
         decomp_ = (FloatComplexMatrix) A.Clone();

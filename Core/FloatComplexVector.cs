@@ -314,7 +314,7 @@ namespace CenterSpace.NMath.Core
       int len = Length;
       Resize( len + v.Length );
 
-      this[(Slice)new Range(len, Position.End)] = v;
+      this[new Range(len, Position.End)] = v;
       return this;
     }
 
@@ -327,7 +327,7 @@ namespace CenterSpace.NMath.Core
     /// Returns a <c>IFloatComplexEnumerator</c> for the <c>FloatComplexVector</c>.
     /// </summary>
     public IFloatComplexEnumerator GetFloatComplexEnumerator()
-      => (IFloatComplexEnumerator)new FloatComplexVectorEnumerator( this );
+      => new FloatComplexVectorEnumerator( this );
 
     /// <summary>
     /// Returns a shallow copy of the <c>FloatComplexVector</c>.
@@ -851,7 +851,7 @@ namespace CenterSpace.NMath.Core
     /// slice getter, so it is built over the same Data array rather than copied.
     /// </summary>
     public FloatComplexVector Reverse()
-      => this[(Slice)new Range( Position.End, Position.Start, -1 )];
+      => this[new Range( Position.End, Position.Start, -1 )];
 
     #endregion // Exports
 

@@ -181,7 +181,7 @@ namespace CenterSpace.NMath.Core
         // becomes 4 x 3, and X then has three entries with the intercept first.
         decomp_ = new FloatMatrix( A.Rows, A.Cols+1 );
         decomp_.Col( 0 ).Set( new Range( 0, Position.End ), 1.0F );
-        decomp_[Slice.All,(Slice)new Range(1,Position.End)] = A;
+        decomp_[Slice.All,new Range(1,Position.End)] = A;
       }
       else
         decomp_ = (FloatMatrix)A.Clone();
@@ -213,7 +213,7 @@ namespace CenterSpace.NMath.Core
       {
         // Fitted values use the caller's A and the coefficients after the intercept, then add
         // x_[0] to every row. Example: X = [1, 3] and a row of A equal to [4] give 3*4 + 1 = 13.
-        yHat_ = NMathFunctions.Product( A, X[(Slice)new Range(1,Position.End)] );
+        yHat_ = NMathFunctions.Product( A, X[new Range(1,Position.End)] );
         for (int i=0; i<yHat_.Length; i++)
           yHat_[i] += x_[0];
       }

@@ -1562,7 +1562,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
         "Adding matrices",
         A.rows_, A.cols_, B.rows_, B.cols_);
     // this is ok...so long as Add doesn't use an optimized algorithm like Mult
-    B.Set((Slice)Range.All, (Slice)Range.All, s);
+    B.Set(Range.All, Range.All, s);
     DotNetBlas.Add(
       A.rows_, A.cols_,
       A.dataBlock_, A.rowStride_, A.colStride_,
@@ -1648,7 +1648,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
         "Subtracting matrices",
         A.rows_, A.cols_, B.rows_, B.cols_);
     // this is ok...so long as Add doesn't use an optimized algorithm like Mult
-    B.Set((Slice)Range.All, (Slice)Range.All, -s);
+    B.Set(Range.All, Range.All, -s);
     DotNetBlas.Add(
       A.rows_, A.cols_,
       A.dataBlock_, A.rowStride_, A.colStride_,
@@ -1680,7 +1680,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
       throw new MismatchedSizeException(
         "Subtracting matrices",
         A.rows_, A.cols_, B.rows_, B.cols_);
-    B.Set((Slice)Range.All, (Slice)Range.All, s);
+    B.Set(Range.All, Range.All, s);
     DotNetBlas.Subtract(
       B.rows_, B.cols_,
       B.dataBlock_, B.rowStride_, B.colStride_,
@@ -1860,7 +1860,7 @@ public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
         A.rows_, A.cols_, B.rows_, B.cols_);
     // B is set to s everywhere and then divided element by element by A, so B = s / A; for s = 6
     // and A = [2 3], B ends as [3 2].
-    B.Set((Slice)Range.All, (Slice)Range.All, s);
+    B.Set(Range.All, Range.All, s);
     DotNetBlas.Divide(
       A.rows_, A.cols_,
       B.dataBlock_, B.rowStride_, B.colStride_,

@@ -706,7 +706,7 @@ namespace CenterSpace.NMath.Core
   /// </summary>
   public float[] ToArray()
   {
-    float[] args = new float[(int) numElements_];
+    float[] args = new float[numElements_];
     for ( int i = 0; i < args.Length; i++ )
       args[i] = this[i];
 

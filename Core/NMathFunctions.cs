@@ -163,8 +163,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Cos( FloatComplex c ) 
     { 
-      float real = (float) ( (Math.Cos((double)(c.Real)))*(Math.Cosh((double)(c.Imag))));
-      float imag = (float) ( (-1.0)*(Math.Sin((double)(c.Real)))*(Math.Sinh((double)(c.Imag))));
+      float real = (float) ( (Math.Cos(c.Real))*(Math.Cosh(c.Imag)));
+      float imag = (float) ( (-1.0)*(Math.Sin(c.Real))*(Math.Sinh(c.Imag)));
       return new FloatComplex(real, imag);
     }
 
@@ -174,8 +174,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Cosh( FloatComplex c )
     { 
-      float real = (float) ( (Math.Cosh((double)(c.Real)))*(Math.Cos((double)(c.Imag))));
-      float imag = (float) ( (Math.Sinh((double)(c.Real)))*(Math.Sin((double)(c.Imag))));
+      float real = (float) ( (Math.Cosh(c.Real))*(Math.Cos(c.Imag)));
+      float imag = (float) ( (Math.Sinh(c.Real))*(Math.Sin(c.Imag)));
       return new FloatComplex(real, imag); 
     }
 
@@ -186,8 +186,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Exp( FloatComplex c )
     {
-      float real = (float)( (Math.Exp((double)(c.Real)))*(Math.Cos((double)(c.Imag))));
-      float imag = (float)( (Math.Exp((double)(c.Real)))*(Math.Sin((double)(c.Imag))));
+      float real = (float)( (Math.Exp(c.Real))*(Math.Cos(c.Imag)));
+      float imag = (float)( (Math.Exp(c.Real))*(Math.Sin(c.Imag)));
       return new FloatComplex(real, imag);
     }
 
@@ -240,8 +240,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Sin( FloatComplex c )
     { 
-      float real = (float) ( (Math.Sin((double)(c.Real)))*(Math.Cosh((double)(c.Imag))));
-      float imag = (float) ( (Math.Cos((double)(c.Real)))*(Math.Sinh((double)(c.Imag))));
+      float real = (float) ( (Math.Sin(c.Real))*(Math.Cosh(c.Imag)));
+      float imag = (float) ( (Math.Cos(c.Real))*(Math.Sinh(c.Imag)));
       return new FloatComplex(real, imag);
     }
 
@@ -251,8 +251,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Sinh( FloatComplex c )
     { 
-      float real = (float) ( (Math.Sinh((double)(c.Real)))*(Math.Cos((double)(c.Imag))));
-      float imag = (float) ( (Math.Cosh((double)(c.Real)))*(Math.Sin((double)(c.Imag))));
+      float real = (float) ( (Math.Sinh(c.Real))*(Math.Cos(c.Imag)));
+      float imag = (float) ( (Math.Cosh(c.Real))*(Math.Sin(c.Imag)));
       return new FloatComplex(real, imag); 
     }
 

@@ -159,7 +159,7 @@ namespace CenterSpace.NMath.Core
 		public override void Fill(FloatComplex[] v)
 		{
 			for(int i = 0; i < v.Length; i++)
-				v[i] = new FloatComplex((float) Next(), (float) Next());
+				v[i] = new FloatComplex(Next(), Next());
 		}
 
 		// Uses this.Next() to generate each value

@@ -281,7 +281,7 @@ namespace CenterSpace.NMath.Kernel
     public static float SumOfSquares( int n, FloatDataBlock x, int inc ) => (float) E( n, x, inc ).Sum( a => a * a );
     public static float Variance( int n, FloatDataBlock x, int inc ) => (float) Variance( E( n, x, inc ) );
     public static float Product( int n, FloatDataBlock x, int inc ) => (float) E( n, x, inc ).Aggregate( 1.0, ( a, b ) => a * b );
-    public static float NaNCount( int n, FloatDataBlock x, int inc ) => (float) E( n, x, inc ).Count( double.IsNaN );
+    public static float NaNCount( int n, FloatDataBlock x, int inc ) => E( n, x, inc ).Count( double.IsNaN );
     public static float NaNSum( int n, FloatDataBlock x, int inc ) => (float) NoNaN( E( n, x, inc ) ).Sum();
     public static float NaNMean( int n, FloatDataBlock x, int inc ) => (float) NoNaN( E( n, x, inc ) ).Average();
     public static float NaNSumOfSquares( int n, FloatDataBlock x, int inc ) => (float) NoNaN( E( n, x, inc ) ).Sum( a => a * a );
