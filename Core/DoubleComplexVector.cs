@@ -238,7 +238,6 @@ namespace CenterSpace.NMath.Core
         // Get the properties of the slice.
         int beginSlice = slice.Begin( numElements_ );
         int lengthSlice = slice.Length( numElements_ );
-        int end = beginSlice + (slice.Stride * (lengthSlice - 1));
 
         // CheckSlice throws before any sub-block is created if the slice start or end lies outside
         // this vector.
@@ -251,13 +250,10 @@ namespace CenterSpace.NMath.Core
 
         // Create a vector that shares the DataBlock and
         // defines itself using the supplied slice.
-        DoubleComplexVector vector =
-          new DoubleComplexVector( subBlock, lengthSlice, (stride_ * slice.Stride) );
-
         // Example: for a vector of length 10 with stride 3, a slice beginning at 2 with stride 2
         // gives a sub-block whose offset is 6 entries further into the block, and a view with
         // stride 6.
-        return vector;
+        return new DoubleComplexVector( subBlock, lengthSlice, (stride_ * slice.Stride) );
       }
       // Copies one element at a time through the int indexer, so value needs at least lengthSlice
       // elements, or value[i] throws part way through.
@@ -493,7 +489,6 @@ namespace CenterSpace.NMath.Core
       // The start and the length are resolved against this vector's length.
       int begin = slice.Begin( numElements_ );
       int length = slice.Length( numElements_ );
-      int end = begin + (slice.Stride * (length - 1));
 
       // The check runs before any write, so a rejected slice leaves the vector unchanged.
       CheckSlice( begin, length, slice.Stride );

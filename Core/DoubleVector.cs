@@ -362,7 +362,6 @@ namespace CenterSpace.NMath.Core
         // values further into the same Data array and whose stride is 6.
         int begin = slice.Begin( numElements_ );
         int length = slice.Length( numElements_ );
-        int end = begin + slice.Stride*(length-1);
         // Validates the range before any view is built; CheckSlice holds the exact test.
         CheckSlice( begin, length, slice.Stride );
 
@@ -659,7 +658,6 @@ namespace CenterSpace.NMath.Core
       // Positions are resolved against the current length, and CheckSlice validates the range
       // before any write happens.
       int begin = slice.Begin( numElements_ );
-      int end = begin + slice.Stride*(slice.Length( numElements_ )-1);
       CheckSlice( begin, slice.Length( numElements_ ), slice.Stride );
 
       for (int i=0; i<slice.Length( numElements_ ); ++i)

@@ -212,16 +212,13 @@ namespace CenterSpace.NMath.Core
       {
         int start = slice.Begin( numElements_ );
         int len = slice.Length( numElements_ );
-        int end = start + slice.Stride*(len-1);
         CheckSlice( start, len, slice.Stride );
 
         FloatComplexDataBlock b = new FloatComplexDataBlock( block_.Data,
                     block_.Offset + (start * stride_) );
 
-        FloatComplexVector vector = new FloatComplexVector( b, len,
+        return new FloatComplexVector( b, len,
                     stride_* slice.Stride );
-
-        return vector;
       }
       // Copies value into positions start, start+stride and so on through the int indexer, reading
       // value[0] to value[len-1]. value must therefore have at least len elements.
@@ -488,7 +485,6 @@ namespace CenterSpace.NMath.Core
       // indexer, stepping by slice.Stride.
       int start = slice.Begin( numElements_ );
       int len = slice.Length( numElements_ );
-      int end = start + slice.Stride * (len-1);
       CheckSlice( start, len, slice.Stride );
 
       for (int i=0; i<len; i++)

@@ -172,7 +172,6 @@ namespace CenterSpace.NMath.Core
       // rejects a start or last index at or past the end.
       int start = slice.Begin( numElements_ );
       int len = slice.Length( numElements_ );
-      int last = start + slice.Stride * ( len - 1 );
       CheckSlice( start, len, slice.Stride );
 
       // Offsets and strides compose: slice position k is this vector's element start + k *
@@ -182,8 +181,7 @@ namespace CenterSpace.NMath.Core
       // block.
       FloatDataBlock data = new FloatDataBlock( block_.Data,
         block_.Offset + start * stride_ );
-      FloatVector sl = new FloatVector( data, len, stride_ * slice.Stride );
-      return sl;
+      return new FloatVector( data, len, stride_ * slice.Stride );
     }
     set
     {
@@ -377,7 +375,6 @@ namespace CenterSpace.NMath.Core
   {
     int start = slice.Begin( numElements_ );
     int len = slice.Length( numElements_ );
-    int last = start + slice.Stride * ( len - 1 );
     CheckSlice( start, len, slice.Stride );
     for ( int i = 0; i < len; i++ )
     {
