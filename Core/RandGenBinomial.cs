@@ -78,7 +78,6 @@ namespace CenterSpace.NMath.Core
         
 			int j;
 			double am, em, g, angle, p, bnl, sq, t, y;
-			const double PI = 3.141592653589793;
 			
 			// For example, pp = 0.7 is sampled as p = 0.3 and mirrored at the end as n minus the
 			// count.
@@ -124,7 +123,7 @@ namespace CenterSpace.NMath.Core
 				// the acceptance ratio built from the cached values.
 				do {
 					do {
-						angle = PI*rand_();
+						angle = System.Math.PI*rand_();
 						y = System.Math.Tan(angle);
 						em = sq*y+am;
 					} while (em < 0.0 || em >= (en+1.0));
