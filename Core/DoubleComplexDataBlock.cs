@@ -37,9 +37,9 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <param name="length">Length of the block.</param>
     public DoubleComplexDataBlock(int length) {
-      // A negative length fails the checked uint cast with OverflowException. All elements start
-      // as (0,0).
-      data_ = new DoubleComplex[(int)checked((uint)length)];
+      // A negative length fails the allocation with OverflowException. All elements start as
+      // (0,0).
+      data_ = new DoubleComplex[length];
       offset_ = 0;
     }
 

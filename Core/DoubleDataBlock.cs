@@ -40,9 +40,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <param name="length">Length of the block.</param>
     public DoubleDataBlock(int length) {
-      // The checked uint cast rejects a negative length with OverflowException. Elements start at
-      // 0.0.
-      data_ = new double[(int)checked((uint)length)];
+      // The allocation rejects a negative length with OverflowException. Elements start at 0.0.
+      data_ = new double[length];
       offset_ = 0;
     }
 

@@ -41,9 +41,9 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <param name="length">Length of the block.</param>
     public FloatComplexDataBlock(int length) {
-      // The checked cast to uint throws OverflowException for a negative length such as -1. New
-      // elements start as (0,0).
-      data_ = new FloatComplex[(int)checked((uint)length)];
+      // The allocation throws OverflowException for a negative length such as -1. New elements
+      // start as (0,0).
+      data_ = new FloatComplex[length];
       offset_ = 0;
     }
 

@@ -25,9 +25,8 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     /// <param name="length">Length of the block.</param>
     public FloatDataBlock(int length) {
-      // A negative length throws OverflowException at the checked uint cast. New elements start at
-      // 0.
-      data_ = new float[(int)checked((uint)length)];
+      // A negative length throws OverflowException at the allocation. New elements start at 0.
+      data_ = new float[length];
       offset_ = 0;
     }
 
