@@ -553,7 +553,7 @@ namespace CenterSpace.NMath.Core
     /// <returns>The phase angle of complex number <c>c</c>.</returns>
     public static double Arg(DoubleComplex c) {
       // Atan2 takes the imaginary part first, so (-1,-1) gives -3*pi/4 and (0,0) gives 0.
-      return (double) Math.Atan2(c.Imag, c.Real);
+      return Math.Atan2(c.Imag, c.Real);
     }
 
     /// <summary>
@@ -592,7 +592,7 @@ namespace CenterSpace.NMath.Core
     public static DoubleComplex FromPolar(double r, double theta) {
       // r=1, theta=pi/2 gives about (6.1e-17,1), because the cosine of the double nearest pi/2 is
       // not exactly zero.
-      return new DoubleComplex((double)(r * Math.Cos(theta)),(double)(r * Math.Sin(theta)));
+      return new DoubleComplex(r * Math.Cos(theta),r * Math.Sin(theta));
     }
 
 

@@ -76,31 +76,31 @@ namespace CenterSpace.NMath.Core
     // Float Functions
     //-----------
 
-    public static float Abs( float f ) { return (float) Math.Abs(f); }
+    public static float Abs( float f ) { return Math.Abs(f); }
     /// <summary>
     /// Each float overload widens its argument to double, calls the System.Math routine and narrows
     /// back. Intermediate work therefore runs in double and only the final value is rounded to
     /// float. Results beyond the float range become infinity in the cast: Exp(100f) is about
     /// 2.7e43, which exceeds float's maximum of about 3.4e38.
     /// </summary>
-    public static float Acos( float f ) { return (float) Math.Acos((double) f); }
-    public static float Asin( float f ) { return (float) Math.Asin((double) f); } 
-    public static float Atan( float f) { return (float) Math.Atan((double)f); }
+    public static float Acos( float f ) { return (float) Math.Acos(f); }
+    public static float Asin( float f ) { return (float) Math.Asin(f); } 
+    public static float Atan( float f) { return (float) Math.Atan(f); }
     /// <summary>
     /// Argument order follows Math.Atan2: f is the y coordinate and g the x coordinate, so
     /// Atan2(1f, 0f) is about 1.5708.
     /// </summary>
     public static float Atan2( float f, float g )
-    { return (float) Math.Atan2((double)f, (double)g); }
-    public static float Ceil( float f ) { return (float) Math.Ceiling((double)f);}
-    public static float Cos( float f ) { return (float) Math.Cos((double)f); }
-    public static float Cosh( float f ) { return (float) Math.Cosh((double)f); }
-    public static float Exp( float f ) { return (float) Math.Exp((double)f); }
-    public static float Floor( float f ) { return (float) Math.Floor((double)f); }
-    public static float Log( float f) { return (float) Math.Log((double)f); }
-    public static float Log10( float f ) { return (float) Math.Log10((double)f); }
+    { return (float) Math.Atan2(f, g); }
+    public static float Ceil( float f ) { return (float) Math.Ceiling(f);}
+    public static float Cos( float f ) { return (float) Math.Cos(f); }
+    public static float Cosh( float f ) { return (float) Math.Cosh(f); }
+    public static float Exp( float f ) { return (float) Math.Exp(f); }
+    public static float Floor( float f ) { return (float) Math.Floor(f); }
+    public static float Log( float f) { return (float) Math.Log(f); }
+    public static float Log10( float f ) { return (float) Math.Log10(f); }
     public static float Pow( float f, float g )
-    { return (float) Math.Pow((double)f, (double)g); }
+    { return (float) Math.Pow(f, g); }
     /// <summary>
     /// Math.Round(double, int) rounds midpoints to the even neighbour by default. It throws
     /// ArgumentOutOfRangeException when d is outside 0 to 15. Ties are judged on the widened
@@ -108,12 +108,12 @@ namespace CenterSpace.NMath.Core
     /// typed.
     /// </summary>
     public static float Round( float f, int d ) 
-    { return (float) Math.Round((double)f,d); }
-    public static float Sin( float f ) { return (float) Math.Sin((double)f); }
-    public static float Sinh( float f ) { return (float) Math.Sinh((double)f); }
-    public static float Sqrt( float f ) { return (float) Math.Sqrt((double)f); }
-    public static float Tan( float f ) { return (float) Math.Tan((double)f); }
-    public static float Tanh( float f ) { return (float) Math.Tanh((double)f); }
+    { return (float) Math.Round(f,d); }
+    public static float Sin( float f ) { return (float) Math.Sin(f); }
+    public static float Sinh( float f ) { return (float) Math.Sinh(f); }
+    public static float Sqrt( float f ) { return (float) Math.Sqrt(f); }
+    public static float Tan( float f ) { return (float) Math.Tan(f); }
+    public static float Tanh( float f ) { return (float) Math.Tanh(f); }
   
 
     //-----------
@@ -198,7 +198,7 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static FloatComplex Log( FloatComplex c )
     { 
-      return new FloatComplex( (float) Math.Log((double) Abs(c)),
+      return new FloatComplex( (float) Math.Log(Abs(c)),
 				FloatComplex.Arg(c) );
     }
 
@@ -315,32 +315,32 @@ namespace CenterSpace.NMath.Core
 
     /// <summary>
     /// Applies the same identities as the FloatComplex overloads without narrowing. Every part
-    /// stays in double, so the (double) casts change nothing.
+    /// stays in double.
     /// </summary>
     public static DoubleComplex Cos( DoubleComplex c ) 
     { 
       double real = 
-	(double) ( (Math.Cos(c.Real))*(Math.Cosh(c.Imag)));
+	(Math.Cos(c.Real))*(Math.Cosh(c.Imag));
       double imag = 
-	(double) ( (-1.0)*(Math.Sin(c.Real))*(Math.Sinh(c.Imag)));
+	(-1.0)*(Math.Sin(c.Real))*(Math.Sinh(c.Imag));
       return new DoubleComplex(real, imag);
     }
 
     public static DoubleComplex Cosh( DoubleComplex c )
     { 
       double real = 
-	(double) ( (Math.Cosh(c.Real))*(Math.Cos(c.Imag)));
+	(Math.Cosh(c.Real))*(Math.Cos(c.Imag));
       double imag = 
-	(double) ( (Math.Sinh(c.Real))*(Math.Sin(c.Imag)));
+	(Math.Sinh(c.Real))*(Math.Sin(c.Imag));
       return new DoubleComplex(real, imag); 
     }
 
     public static DoubleComplex Exp( DoubleComplex c )
     {
       double real = 
-	(double)( (Math.Exp(c.Real))*(Math.Cos(c.Imag)));
+	(Math.Exp(c.Real))*(Math.Cos(c.Imag));
       double imag = 
-	(double)( (Math.Exp(c.Real))*(Math.Sin(c.Imag)));
+	(Math.Exp(c.Real))*(Math.Sin(c.Imag));
       return new DoubleComplex(real, imag);
     }
 
@@ -350,7 +350,7 @@ namespace CenterSpace.NMath.Core
     /// </summary>
     public static DoubleComplex Log( DoubleComplex c )
     { 
-      return new DoubleComplex( (double) Math.Log(Abs(c)),
+      return new DoubleComplex( Math.Log(Abs(c)),
 				DoubleComplex.Arg(c) );
     }
 
@@ -380,18 +380,18 @@ namespace CenterSpace.NMath.Core
     public static DoubleComplex Sin( DoubleComplex c )
     { 
       double real = 
-	(double) ( (Math.Sin(c.Real))*(Math.Cosh(c.Imag)));
+	(Math.Sin(c.Real))*(Math.Cosh(c.Imag));
       double imag = 
-	(double) ( (Math.Cos(c.Real))*(Math.Sinh(c.Imag)));
+	(Math.Cos(c.Real))*(Math.Sinh(c.Imag));
       return new DoubleComplex(real, imag);
     }
 
     public static DoubleComplex Sinh( DoubleComplex c )
     { 
       double real = 
-	(double) ( (Math.Sinh(c.Real))*(Math.Cos(c.Imag)));
+	(Math.Sinh(c.Real))*(Math.Cos(c.Imag));
       double imag = 
-	(double) ( (Math.Cosh(c.Real))*(Math.Sin(c.Imag)));
+	(Math.Cosh(c.Real))*(Math.Sin(c.Imag));
       return new DoubleComplex(real, imag); 
     }
 
@@ -1793,7 +1793,7 @@ namespace CenterSpace.NMath.Core
       FloatCompareVectorsByColumn f = new FloatCompareVectorsByColumn( col );
       // The array length comes from A.Rows; a matrix with no rows gives an empty array and an
       // empty result.
-      FloatVector[] vs = new FloatVector[(uint)A.Rows];
+      FloatVector[] vs = new FloatVector[A.Rows];
       for( int i=0; i<A.Rows; i++)
 	vs[i] = A.Row(i);
       Array.Sort( vs, f);
@@ -2287,7 +2287,7 @@ namespace CenterSpace.NMath.Core
     public static DoubleMatrix SortByColumn( DoubleMatrix A, int col )
     {
       DoubleCompareVectorsByColumn f = new DoubleCompareVectorsByColumn( col );
-      DoubleVector[] vs = new DoubleVector[(uint)A.Rows];
+      DoubleVector[] vs = new DoubleVector[A.Rows];
       for( int i=0; i<A.Rows; i++)
 	vs[i] = A.Row(i);
       Array.Sort( vs, f);
@@ -3011,8 +3011,8 @@ namespace CenterSpace.NMath.Core
 	// scaling X.
 	c = c*(p - j + 1)/((2*p - j + 1)*j);
 	X = Product(AA, X);
-	N = N + (FloatComplex)((float)c)*X;
-	D = D + (FloatComplex)((float)(sgn*c))*X;
+	N = N + (FloatComplex)c*X;
+	D = D + (FloatComplex)(sgn*c)*X;
 	sgn = -sgn;
       }
       
