@@ -59,7 +59,7 @@ namespace CenterSpace.NMath.Core
     /// and whose imaginary part is <c>0.0</c>.
     /// </summary>
     /// <param name="real">Real part of the complex number.</param>
-    public DoubleComplex( float real ) : this((double)real, 0.0)
+    public DoubleComplex( float real ) : this(real, 0.0)
     {} 
 
     /// <summary>
