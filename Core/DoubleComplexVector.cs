@@ -51,7 +51,7 @@ namespace CenterSpace.NMath.Core
   /// </code>
   /// </example>
   [Serializable]
-  public partial class DoubleComplexVector : IEnumerable, ICloneable, ISerializable
+  public class DoubleComplexVector : IEnumerable, ICloneable, ISerializable
   {
     #region Public Constructors
 

@@ -53,7 +53,7 @@ namespace CenterSpace.NMath.Core
   /// </para>
   /// </remarks>
   [Serializable]
-  public partial class DoubleVector : IEnumerable, ICloneable, ISerializable
+  public class DoubleVector : IEnumerable, ICloneable, ISerializable
   {
     /// <summary>
     /// Struct enumerator that walks the vector through its int indexer, starting one position

@@ -24,7 +24,7 @@ namespace CenterSpace.NMath.Core
 {
   /// <summary>Single-precision complex <c>Vector</c></summary>
   [Serializable]
-  public partial class FloatComplexVector : IEnumerable, ICloneable, ISerializable
+  public class FloatComplexVector : IEnumerable, ICloneable, ISerializable
   {
     /// <summary>
     /// Static constructor: creates a LicenseChecker once, before the first instance is built or any

@@ -30,7 +30,7 @@ namespace CenterSpace.NMath.Core
 /// </summary>
 
 [ Serializable ]
-public partial class FloatMatrix : IEnumerable, ICloneable, ISerializable
+public class FloatMatrix : IEnumerable, ICloneable, ISerializable
 {
   /// <summary>
   /// Runs once, before the first use of FloatMatrix. The LicenseChecker object is created only for

@@ -26,7 +26,7 @@ namespace CenterSpace.NMath.Core
 /// <summary>
 /// Represents a vector of floating point numbers.
 /// </summary>
-[Serializable] public partial class FloatVector : IEnumerable, ICloneable, ISerializable
+[Serializable] public class FloatVector : IEnumerable, ICloneable, ISerializable
 {
   private FloatVector()
   {}
